@@ -8,7 +8,6 @@ using Microsoft.Phone.Controls;
 using System.Windows.Threading;
 using System.IO;
 using System.IO.IsolatedStorage;
-using LanreRa.Hcp.util;
 using System.Windows.Media.Imaging;
 using LanreRa.Hcp.bean;
 using evdevan.lib.common.Util;

@@ -11,11 +11,9 @@ using evdevan.lib.common.mobile;
 using evdevan.lib.common.Util;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
-using evdevan.lib.common.animation;
 using evdevan.lib.common;
 using evdevan.lib.common.interfaces;
 using LanreRa.Hcp.bean;
-using evdevan.lib.common.Util.adapter;
 
 namespace LanreRa.Hcp
 {

@@ -82,6 +82,9 @@ namespace evdevan.lib.common.Util
                                     default: break;
 
                                 }
+                                // Skips past the li's text; after any other node the loop's own Read
+                                // moves on, so the next element is not stepped over.
+                                childTree.Read();
                             }
 
 
@@ -89,8 +92,6 @@ namespace evdevan.lib.common.Util
 
 
 
-                            // Skips past the text node before the loop reads the next node.
-                            childTree.Read();
                         }
                     }
                     }

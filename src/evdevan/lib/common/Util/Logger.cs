@@ -53,8 +53,9 @@ namespace evdevan.lib.common.Util
             {
                 return;
             }
-            // The timestamp is formed but the message is never written anywhere.
+            // The time and message as one line on the error stream, the phone's debug output.
             string Ntime = DateTime.Now.ToString();       
+            Console.Error.WriteLine(Ntime + " " + log);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO.IsolatedStorage;
-using evdevan.common.util;
 using evdevan.lib.common.mobile;
 using Microsoft.Phone.Info;
 using System.Windows.Resources;

@@ -100,6 +100,8 @@ namespace evdevan.lib.common.Util
         private void RequestReady(IAsyncResult asyncResult)
         {
             HttpWebRequest webRequest = asyncResult.AsyncState as HttpWebRequest;
+            try
+            {
             using (Stream stream = webRequest.EndGetRequestStream(asyncResult))
             {
                 using (StreamWriter sw = new StreamWriter(stream))
@@ -109,6 +111,15 @@ namespace evdevan.lib.common.Util
                     sw.Close();
                     sw.Dispose();
                 }
+            }
+            }
+            catch (WebException ex)
+            {
+                // A server that can't be reached may fail here already; it is reported as a failed
+                // reply, as in ResponseReady.
+                Logger.info("网络出错:" + ex.Message);
+                baseI.CallBackResult(null, flag);
+                return;
             }
             webRequest.BeginGetResponse(new AsyncCallback(ResponseReady), webRequest);
         }

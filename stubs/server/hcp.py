@@ -135,7 +135,8 @@ def answer(state, name, request):
                 state.devices[device] = (next(state.usercodes), uuid.uuid4().hex)
             code, clientid = state.devices[device]
             state.reports.append({"device": query, "extd": request.get("extd"), "usercode": code})
-        print("openhcp: %s usercode %d %s" % (query.get("DeviceName"), code, request.get("extd")), file=sys.stderr)
+        # One write, so that no other request's log line comes in between.
+        sys.stderr.write("openhcp: %s usercode %d %s\n" % (query.get("DeviceName"), code, request.get("extd")))
         return reply(clientid=clientid, cmd=json.dumps({"method": "setusercode", "parm": code}), alert=state.notice)
     if name == "getstation":
         return reply({"response": DATA["provinces"]})

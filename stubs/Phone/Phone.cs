@@ -132,15 +132,15 @@ namespace Microsoft.Phone
             label = label.Trim();
             OnUiThread(() =>
             {
-                var button = Popups().Concat(Bar()).Concat(Walk(Page(), null, -1)).FirstOrDefault(hit => Matches(hit.Item1, label));
-                if (button == null) throw new PhoneException("nothing to tap: " + label);
-                object e = button.Item1;
+                var hit = Popups().Concat(Bar()).Concat(Walk(Page(), null, -1)).FirstOrDefault(h => Matches(h.Item1, label));
+                if (hit == null) throw new PhoneException("nothing to tap: " + label);
+                object e = hit.Item1;
                 if (e is ApplicationBarIconButton) ((ApplicationBarIconButton)e).RaiseClick();
                 else if (e is Button) ((Button)e).RaiseClick();
                 else if (e is TextBox) ((TextBox)e).RaiseGotFocus();
                 else if (e is ToggleSwitch) ((ToggleSwitch)e).IsChecked = ((ToggleSwitch)e).IsChecked != true;
                 else if (((UIElement)e).HasMouseEnter) ((UIElement)e).RaiseMouseEnter();
-                else if (button.Item2 != null) button.Item2.SelectedIndex = button.Item3;
+                else if (hit.Item2 != null) hit.Item2.SelectedIndex = hit.Item3;
             });
         }
 

@@ -14,6 +14,7 @@ import sys
 import threading
 import uuid
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+from urllib.parse import parse_qs
 
 DATA = json.load(open(os.path.join(os.path.dirname(os.path.abspath(__file__)), "timetable.json"), encoding="utf-8"))
 SEATS = ("hardseat", "sleepermiddleseat", "softseat", "sleeperbuttonseat")
@@ -164,10 +165,10 @@ def handler(state):
             name = self.path.split("?")[0].rstrip("/")
             prefix = "/index.php/hcp/"
             body = self.rfile.read(int(self.headers.get("Content-Length") or 0)).decode("utf-8")
-            # The app sends content=<RequestBean JSON>& without URL-encoding it.
-            start = body.find("content=")
+            # The app sends a form, content=<RequestBean JSON, URL-encoded>&.
+            content = parse_qs(body).get("content")
             try:
-                request = json.loads(body[start + len("content="):body.rindex("&")]) if start >= 0 and "&" in body else {}
+                request = json.loads(content[0]) if content else {}
                 result = answer(state, name[len(prefix):], request) if name.startswith(prefix) else None
             except (ValueError, KeyError):
                 self.send_error(400)

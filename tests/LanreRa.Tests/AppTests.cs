@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Text.RegularExpressions;
+using System.Threading;
+using evdevan.lib.common.interfaces;
 using evdevan.lib.common.mobile;
 using evdevan.lib.common.statics;
 using evdevan.lib.common.Util;
@@ -183,6 +185,7 @@ namespace LanreRa.Tests
             Phone phone = Launch();
             phone.Tap("反馈");
             phone.Tap("提交");
+            // 查 and 询 give a '+' in the request's Base64, which a form reads as a space unless encoded.
             string text = "希望增加余票查询 " + Guid.NewGuid().ToString("N").Substring(0, 8);
             phone.Type("textbox", text);
             phone.Tap("提交");
@@ -233,6 +236,20 @@ namespace LanreRa.Tests
             phone.Tap("c_submit");
             Assert.Contains(NetworkError, phone.Output.ToString());
             Assert.DoesNotContain("载入中...", phone.Screen());
+
+            var reply = new Reply();
+            new HttpUtil(reply).HttpGet(StaticValue.cfg.url, 1);
+            Assert.True(reply.Done.WaitOne(TimeSpan.FromSeconds(20)), "a failed GET gave no reply");
+            Assert.Null(reply.Bean);
+        }
+
+        /// <summary>Takes the reply that HttpUtil hands back.</summary>
+        class Reply : BaseInterFace
+        {
+            public readonly ManualResetEvent Done = new ManualResetEvent(false);
+            public ResponseBean Bean = new ResponseBean();
+            public void CallBackResult(ResponseBean resBean, int flag) { Bean = resBean; Done.Set(); }
+            public void MenueCallBack(string[] str, int flag) { }
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using Microsoft.Phone.Net.NetworkInformation;
 using Microsoft.Phone.Tasks;
@@ -72,6 +73,12 @@ namespace evdevan.lib.common.Util
                 Logger.info("网络出错:" + ex.Message);
                 Get_result = null;
             }
+            catch (TargetInvocationException ex)
+            {
+                // e.Result wraps a failed request's error in this exception.
+                Logger.info("网络出错:" + ex.Message);
+                Get_result = null;
+            }
             Logger.info("返回结果:" + Get_result);
             
             // Runs on the WebClient callback thread, and still runs after a failure, with a null
@@ -88,8 +95,8 @@ namespace evdevan.lib.common.Util
             Logger.info("Post请求URL:" + url);
             foreach (var item in parameters)
             {
-                // Values are not URL-encoded, and each pair ends with '&', e.g. "content={...}&".
-                postDatas = postDatas + item.Key + "=" + item.Value + "&";
+                // Values are URL-encoded, and each pair ends with '&', e.g. "content=%7B...%7D&".
+                postDatas = postDatas + item.Key + "=" + Uri.EscapeDataString(Convert.ToString(item.Value)) + "&";
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = "POST";

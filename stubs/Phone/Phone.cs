@@ -1,6 +1,6 @@
 // Stand-in for the phone itself: starts a Windows Phone app, passes it the user's taps, typing and
 // Back key, and shows its screen as text. `mono Microsoft.Phone.exe LanreRa.dll` reads one command a
-// line (tap LABEL, type NAME TEXT, back); the tests use the same calls.
+// line (tap LABEL, slide LABEL, type NAME TEXT, back); the tests use the same calls.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -109,7 +109,7 @@ namespace Microsoft.Phone
             });
         }
 
-        /// <summary>Runs one line of input: tap LABEL, type NAME TEXT or back.</summary>
+        /// <summary>Runs one line of input: tap LABEL, slide LABEL, type NAME TEXT or back.</summary>
         public void Command(string line)
         {
             string[] words = line.Trim().Split(new[] { ' ' }, 2);
@@ -117,31 +117,49 @@ namespace Microsoft.Phone
             switch (words[0])
             {
                 case "tap": Tap(rest); break;
+                case "slide": Slide(rest); break;
                 case "type":
                     string[] parts = rest.Split(new[] { ' ' }, 2);
                     Type(parts[0], parts.Length > 1 ? parts[1] : "");
                     break;
                 case "back": Back(); break;
-                default: throw new PhoneException("commands: tap LABEL | type NAME TEXT | back");
+                default: throw new PhoneException("commands: tap LABEL | slide LABEL | type NAME TEXT | back");
             }
         }
 
         /// <summary>LABEL is an element's Name or shown text, looked for in open popups, the app bar, then the page.</summary>
         public void Tap(string label)
         {
-            label = label.Trim();
             OnUiThread(() =>
             {
-                var hit = Popups().Concat(Bar()).Concat(Walk(Page(), null, -1)).FirstOrDefault(h => Matches(h.Item1, label));
-                if (hit == null) throw new PhoneException("nothing to tap: " + label);
+                var hit = Find(label);
                 object e = hit.Item1;
                 if (e is ApplicationBarIconButton) ((ApplicationBarIconButton)e).RaiseClick();
                 else if (e is Button) ((Button)e).RaiseClick();
                 else if (e is TextBox) ((TextBox)e).RaiseGotFocus();
                 else if (e is ToggleSwitch) ((ToggleSwitch)e).IsChecked = ((ToggleSwitch)e).IsChecked != true;
-                else if (((UIElement)e).HasMouseEnter) ((UIElement)e).RaiseMouseEnter();
+                else if (((UIElement)e).HasTouchHandlers)
+                {
+                    // The finger comes down on the element, then lifts: a tap.
+                    ((UIElement)e).RaiseMouseEnter();
+                    ((UIElement)e).RaiseTap();
+                }
                 else if (hit.Item2 != null) hit.Item2.SelectedIndex = hit.Item3;
             });
+        }
+
+        /// <summary>A finger scrolling the screen passes over the element: it enters it, but taps nothing.</summary>
+        public void Slide(string label)
+        {
+            OnUiThread(() => (Find(label).Item1 as UIElement)?.RaiseMouseEnter());
+        }
+
+        Tuple<object, Selector, int> Find(string label)
+        {
+            label = label.Trim();
+            var hit = Popups().Concat(Bar()).Concat(Walk(Page(), null, -1)).FirstOrDefault(h => Matches(h.Item1, label));
+            if (hit == null) throw new PhoneException("nothing to tap: " + label);
+            return hit;
         }
 
         public void Type(string name, string text)

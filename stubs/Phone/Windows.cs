@@ -45,12 +45,14 @@ namespace System.Windows
         public Visibility Visibility { get; set; }
         public event RoutedEventHandler GotFocus;
         public event MouseEventHandler MouseEnter;
+        public event EventHandler<GestureEventArgs> Tap;
 
         /// <summary>The elements this one shows, in order.</summary>
         internal virtual IEnumerable<UIElement> VisualChildren { get { return Enumerable.Empty<UIElement>(); } }
-        internal bool HasMouseEnter { get { return MouseEnter != null; } }
+        internal bool HasTouchHandlers { get { return MouseEnter != null || Tap != null; } }
         internal void RaiseGotFocus() { GotFocus?.Invoke(this, new RoutedEventArgs()); }
         internal void RaiseMouseEnter() { MouseEnter?.Invoke(this, new MouseEventArgs()); }
+        internal void RaiseTap() { Tap?.Invoke(this, new GestureEventArgs()); }
     }
 
     public class FrameworkElement : UIElement
@@ -153,6 +155,7 @@ namespace System.Windows.Interop
 namespace System.Windows.Input
 {
     public class MouseEventArgs : RoutedEventArgs { }
+    public class GestureEventArgs : RoutedEventArgs { }
     public delegate void MouseEventHandler(object sender, MouseEventArgs e);
 }
 

@@ -84,8 +84,14 @@ namespace LanreRa.Tests
             Assert.Contains("G1  09:00-13:48  详情...", list);
             Assert.DoesNotContain("载入中...", list);
 
+            // A finger scrolling over a row, or over the 车次 line, opens nothing.
+            phone.Slide("G1");
+            Assert.Equal(list, phone.Screen());
             phone.Tap("G1");
-            Assert.Contains("历时: 4小时48分", phone.Screen());
+            string details = phone.Screen();
+            Assert.Contains("历时: 4小时48分", details);
+            phone.Slide("G1");
+            Assert.Equal(details, phone.Screen());
             phone.Tap("G1");
             Assert.Contains("(G1次)", phone.Screen());
             phone.Back();
@@ -93,10 +99,19 @@ namespace LanreRa.Tests
             Assert.Equal(list, phone.Screen());
 
             phone.Back();
+            phone.Type("startb", "北京西");
+            phone.Type("etartb", "广州");
+            phone.Tap("submit");
+            phone.Back();
+            phone.Type("startb", "北京");
+            phone.Type("etartb", "上海虹桥");
             ServerDown();
             phone.Tap("submit");
             Assert.Contains(NetworkError, phone.Output.ToString());
             Assert.Contains("G1  09:00-13:48  详情...", phone.Screen());
+            // The details come from this route's stored list, not from the last route searched.
+            phone.Tap("G1");
+            Assert.Contains("历时: 4小时48分", phone.Screen());
         }
 
         [Fact]
@@ -111,10 +126,24 @@ namespace LanreRa.Tests
             Assert.Contains("(G1次)", screen);
             Assert.Contains("济南     10:45-10:47    详情...", screen);
 
+            phone.Slide("济南");
+            Assert.Equal(screen, phone.Screen());
             phone.Tap("济南");
             screen = phone.Screen();
             Assert.Contains("里程(公里): 495", screen);
             Assert.Contains("硬座: 29.7元", screen);
+
+            // Another train, then this one again with no server: its stored stops give the details.
+            phone.Back();
+            phone.Back();
+            phone.Type("c_textbox", "G79");
+            phone.Tap("c_submit");
+            phone.Back();
+            phone.Type("c_textbox", "G1");
+            ServerDown();
+            phone.Tap("c_submit");
+            phone.Tap("济南");
+            Assert.Contains("里程(公里): 495", phone.Screen());
         }
 
         [Fact]
@@ -129,13 +158,30 @@ namespace LanreRa.Tests
             Assert.Contains("济南站", screen);
             Assert.Contains("T25   13:38-13:46  详情...", screen);
 
+            phone.Slide("T25");
+            Assert.Equal(screen, phone.Screen());
             phone.Tap("T25");
             screen = phone.Screen();
             Assert.Contains("车次: T25   ->途经站", screen);
             Assert.Contains("终点站: 青岛", screen);
+            phone.Slide("T25");
+            Assert.Equal(screen, phone.Screen());
 
             phone.Tap("T25");
             Assert.Contains("(T25次)", phone.Screen());
+
+            // Another station, then this one again with no server: its stored trains give the details.
+            phone.Back();
+            phone.Back();
+            phone.Back();
+            phone.Type("st_textbox", "广州");
+            phone.Tap("st_submit");
+            phone.Back();
+            phone.Type("st_textbox", "济南");
+            ServerDown();
+            phone.Tap("st_submit");
+            phone.Tap("T25");
+            Assert.Contains("终点站: 青岛", phone.Screen());
         }
 
         [Fact]

@@ -206,11 +206,14 @@ namespace LanreRa.Hcp
                     // never overwritten by an empty one.
                     if (hcbean != null && hcbean.response.Count > 0)
                     {
-                        // "hcbean" always holds the latest live result and toItem reads it; the
-                        // per-route key only feeds the instant display on the next visit.
-                        IsolatedStorageSettings.ApplicationSettings["hcbean"] = hcbean;
-                        IsolatedStorageSettings.ApplicationSettings[stationmessage] = hcbean;
-                        this.Dispatcher.BeginInvoke(() => this.additem(hcbean,1));
+                        // Stored on the UI thread, where toItem reads the per-route key for the
+                        // list on screen; "hcbean" holds the latest live result.
+                        this.Dispatcher.BeginInvoke(() =>
+                        {
+                            IsolatedStorageSettings.ApplicationSettings["hcbean"] = hcbean;
+                            IsolatedStorageSettings.ApplicationSettings[stationmessage] = hcbean;
+                            this.additem(hcbean,1);
+                        });
                         return;
                     }
                     ExceptionMessage();
@@ -265,8 +268,8 @@ namespace LanreRa.Hcp
                     else
                     {
                         tb.Text = hp.trainnumber + "  " + hp.setime + "  详情...";
-                        // MouseEnter fires on touch down, so it serves as the tap here.
-                        tb.MouseEnter += new MouseEventHandler(Item_Click);
+                        // Tap, not MouseEnter: a finger scrolling the list passes over rows.
+                        tb.Tap += new EventHandler<GestureEventArgs>(Item_Click);
                     }
 
                     body.Items.Add(tb);
@@ -306,9 +309,8 @@ namespace LanreRa.Hcp
         {
 
             ReshcpBean hcbean = new ReshcpBean();
-            // Reads the last live result, not the cache for the current route; if no live result
-            // was ever stored, hcbean is null and the loop throws.
-            IsolatedStorageSettings.ApplicationSettings.TryGetValue<ReshcpBean>("hcbean", out hcbean);
+            // The list on screen, cached or live, is the one stored under this route's key.
+            IsolatedStorageSettings.ApplicationSettings.TryGetValue<ReshcpBean>(stationmessage, out hcbean);
             bodyitem.Items.Clear();
             hcpBean showinform = new hcpBean();
             // If no number matches, showinform stays an empty bean and every value shows blank.
@@ -341,7 +343,7 @@ namespace LanreRa.Hcp
             // text matching exactly.
             if (title.Equals("车次"))
             {
-                type.MouseEnter += new MouseEventHandler(this.Checi_Click);
+                type.Tap += new EventHandler<GestureEventArgs>(this.Checi_Click);
                 type.Text = title + ": " + value+"   ->途经站";
             }
             else

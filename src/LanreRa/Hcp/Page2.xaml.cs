@@ -187,13 +187,13 @@ namespace LanreRa.Hcp
                     // overwrites the cache.
                     if (checibean != null&&checibean.response.Count>0)
                     {
-                        // "checibean" always holds the latest fresh result, which toItem reads;
-                        // cached data shown at start-up is not written there.
-                        IsolatedStorageSettings.ApplicationSettings["checibean"] = checibean;//方便页面间的传递
-                        IsolatedStorageSettings.ApplicationSettings[key] = checibean;//缓存
+                        // Stored on the UI thread, where toItem reads the key entry for the list
+                        // on screen; "checibean" holds the latest fresh result.
                         //清空当前body
                         base.Dispatcher.BeginInvoke(delegate()
                         {
+                            IsolatedStorageSettings.ApplicationSettings["checibean"] = checibean;//方便页面间的传递
+                            IsolatedStorageSettings.ApplicationSettings[key] = checibean;//缓存
                             additem(checibean,1);
                         });
                     }
@@ -254,9 +254,8 @@ namespace LanreRa.Hcp
                     else
                     {
                         tb.Text = bean.station + "     " + bean.stoptime + "-" + bean.opentime + "    详情...";
-                        // Bound to MouseEnter, so the detail view opens as soon as the finger
-                        // touches a row.
-                        tb.MouseEnter += new MouseEventHandler(Item_Click);
+                        // Bound to Tap, so a finger scrolling over a row does not open it.
+                        tb.Tap += new EventHandler<GestureEventArgs>(Item_Click);
                     }
                     body.Items.Add(tb);
                 }
@@ -277,9 +276,8 @@ namespace LanreRa.Hcp
         private void toItem(String showcheci)
         {
             ResponseCheci checibean=new ResponseCheci();
-            // Assumes a fresh result has been stored under "checibean"; otherwise checibean is
-            // null and the loop throws.
-            IsolatedStorageSettings.ApplicationSettings.TryGetValue<ResponseCheci>("checibean", out checibean);
+            // The list on screen, cached or fresh, is the one stored under this train's key.
+            IsolatedStorageSettings.ApplicationSettings.TryGetValue<ResponseCheci>(key, out checibean);
             bodyitem.Items.Clear();
             CheciBean zi = new CheciBean();
             // If no stop matches, zi stays a new empty bean and every value prints blank.

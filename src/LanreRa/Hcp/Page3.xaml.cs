@@ -191,12 +191,12 @@ namespace LanreRa.Hcp
                     // network error.
                     if (station != null && station.response.Count > 0)
                     {
-                        // "stations" holds the latest answer for toItem, while the key entry keeps
-                        // one answer per station for the next visit.
-                        IsolatedStorageSettings.ApplicationSettings["stations"] = station;
-                        IsolatedStorageSettings.ApplicationSettings[key] = station;
+                        // Stored on the UI thread: the key entry keeps one answer per station, for
+                        // toItem and the next visit; "stations" holds the latest answer.
                         Dispatcher.BeginInvoke(() =>
                         {
+                            IsolatedStorageSettings.ApplicationSettings["stations"] = station;
+                            IsolatedStorageSettings.ApplicationSettings[key] = station;
                             additem(station,1);
                         });
                     }
@@ -258,8 +258,8 @@ namespace LanreRa.Hcp
                     else
                     {
                         tb.Text = s.train + "   " + s.arrivaltime + "-" + s.offsitetime + "  详情...";
-                        // MouseEnter fires on touch down, so it acts as the tap.
-                        tb.MouseEnter += new System.Windows.Input.MouseEventHandler(Item_Click);
+                        // Tap, not MouseEnter, which a finger scrolling the list also raises.
+                        tb.Tap += new EventHandler<System.Windows.Input.GestureEventArgs>(Item_Click);
                     }
                     body.Items.Add(tb);
                 }
@@ -301,9 +301,10 @@ namespace LanreRa.Hcp
             // Fills the details list. Titles come from the header row at index 0 and values from
             // the matching train.
             ResponseStation stations = new ResponseStation();
-            IsolatedStorageSettings.ApplicationSettings.TryGetValue("stations", out stations);
+            // The list on screen, cached or fresh, is the one stored under this station's key.
+            IsolatedStorageSettings.ApplicationSettings.TryGetValue(key, out stations);
             bodyitem.Items.Clear();
-            // If no train matches, the empty bean stays and AddItem gets null values.
+            // If no train matches, the empty bean stays and AddItem gets null values, shown blank.
             StationBean s = new StationBean();
             // 每个城市的列表
             foreach (StationBean sbean in stations.response)
@@ -336,12 +337,12 @@ namespace LanreRa.Hcp
         private void AddItem(string title, string value)
         {
             TextBlock tb = new TextBlock();
-            tb.Name = value.Trim();
+            tb.Name = value == null ? null : value.Trim();
             // Only the train-number row can be tapped; its Name holds the trimmed number that
             // Checi_Click passes on.
             if (title.Trim().Equals("车次"))
             {
-                tb.MouseEnter += new System.Windows.Input.MouseEventHandler(Checi_Click);
+                tb.Tap += new EventHandler<System.Windows.Input.GestureEventArgs>(Checi_Click);
                 tb.Text = title.Trim() + ": " + value + "   ->途经站";
             }
             else

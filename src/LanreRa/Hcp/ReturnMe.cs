@@ -143,7 +143,7 @@ namespace LanreRa.Hcp
                 // failed send still blocks resending the same text.
                 IsolatedStorageSettings.ApplicationSettings["ret"] = info;
                 
-                Logger.info("提交数据:" + ret);
+                Logger.info("提交数据:" + info);
                 bean.bussinessData = Convert.ToBase64String(Encoding.UTF8.GetBytes(info));
                 string sendjson = JsonUtil.BeanToJson(bean);
                 Logger.info("请求报文:" + sendjson);

@@ -368,9 +368,8 @@ namespace LanreRa.Hcp
         /// <param name="e"></param>
         void c_submit_Click(object sender, RoutedEventArgs e)
         {
-            // Unlike the station search, this text is not trimmed, so surrounding spaces are saved
-            // and a value of only spaces gets past the empty check.
-            string text = c_textbox.Text;
+            // Trimmed before the check, as in the station search, so spaces alone count as empty.
+            string text = c_textbox.Text.Trim();
             if (text.Length > 0)
             {
                 // Shares the "sdata" key with the station search; whichever search ran last

@@ -86,6 +86,8 @@ namespace LanreRa.Hcp
             // to the list a second time.
             this.superinterface = superinterface;
             this.flag = flag;
+            // A new popup starts with no station chosen.
+            StaticValue.selectItemName = null;
             gPopupControl = new Popup();
             gPopupControl.Child = this;
             LayoutRoot.Opacity = 0.895;
@@ -145,6 +147,8 @@ namespace LanreRa.Hcp
                     if (bean.id.Equals(id))
                     {
                         liststation.Items.Clear();
+                        // Another province: the station chosen in the last one no longer counts.
+                        StaticValue.selectItemName = null;
                         foreach (Station station in bean.station)
                         {
                             Border b = new Border();
@@ -208,8 +212,8 @@ namespace LanreRa.Hcp
                 b.Background = new SolidColorBrush(Color.FromArgb(255, 61, 61, 61));
                 TitemStation = b;
                 TextBlock tb = (TextBlock)b.Child;
-                // The chosen name is kept in a static field, so it outlives this popup; a later
-                // submit without a new pick returns the previous name.
+                // The chosen name is kept in a static field; Create and a change of province clear
+                // it, so a submit without a pick returns an empty name.
                 StaticValue.selectItemName = tb.Text;
                 Logger.info("nme:" + StaticValue.selectItemName);
             }

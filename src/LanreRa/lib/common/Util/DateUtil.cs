@@ -22,52 +22,53 @@ namespace LanreRa.lib.common.Util
 
         /// <summary>
         /// Returns MMddHHmmss, each part padded to two digits, for example 5 January 09:30:07 gives
-        /// "0105093007". The clock is read again for each part, so a change at a boundary can mix
-        /// two moments.
+        /// "0105093007".
         /// </summary>
         public static string GetDateString() {
+            // The clock is read once, so every part comes from the same moment.
+            DateTime now = GetNowTime();
             string time = "";
-            if (GetNowTime().Month < 10)
+            if (now.Month < 10)
             {
-              time+="0"+  GetNowTime().Month;
+              time+="0"+  now.Month;
             }
             else { 
-              time+=GetNowTime().Month;
+              time+=now.Month;
             }
-            if (GetNowTime().Day < 10)
+            if (now.Day < 10)
             {
-                time += "0" + GetNowTime().Day;
+                time += "0" + now.Day;
             }
             else
             {
-                time += GetNowTime().Day;
+                time += now.Day;
             }
 
-            if (GetNowTime().Hour < 10)
+            if (now.Hour < 10)
             {
-                time += "0" + GetNowTime().Hour;
+                time += "0" + now.Hour;
             }
             else
             {
-                time += GetNowTime().Hour;
+                time += now.Hour;
             }
 
-            if (GetNowTime().Minute < 10)
+            if (now.Minute < 10)
             {
-                time += "0" + GetNowTime().Minute;
+                time += "0" + now.Minute;
             }
             else
             {
-                time += GetNowTime().Minute;
+                time += now.Minute;
             }
 
-            if (GetNowTime().Second < 10)
+            if (now.Second < 10)
             {
-                time += "0" + GetNowTime().Second;
+                time += "0" + now.Second;
             }
             else
             {
-                time += GetNowTime().Second;
+                time += now.Second;
             }
 
             return time;

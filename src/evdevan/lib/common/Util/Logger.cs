@@ -24,6 +24,7 @@ namespace evdevan.lib.common.Util
             System.IO.Stream stream = myFile.Stream;
             StreamReader reader = new StreamReader(stream);
             reader.ReadToEnd();
+            reader.Close();
             IsolatedStorageFile userStore = IsolatedStorageFile.GetUserStoreForApplication();
             userStore.CreateDirectory("log");
             StreamWriter writer = new StreamWriter(

@@ -129,9 +129,8 @@ namespace evdevan.lib.common.Util
                        
                         //如果是设置房号，则保存该值
                         Cmd obj = (Cmd)JsonUtil.jsonToBean(response.cmd, typeof(Cmd));
-                        // obj.method is read without a null check, so a cmd that parses but has no
-                        // method throws here.
-                        if (obj != null && obj.method.Equals("setusercode"))
+                        // A cmd that parses but has no method is not a setusercode.
+                        if (obj != null && "setusercode".Equals(obj.method))
                         {
                             reqbean.usercode = obj.parm.ToString();
                         }
@@ -154,7 +153,7 @@ namespace evdevan.lib.common.Util
                        
                         //如果是设置房号，则保存该值
                         Cmd obj = (Cmd)JsonUtil.jsonToBean(response.cmd, typeof(Cmd));
-                        if (obj != null && obj.method.Equals("setusercode"))
+                        if (obj != null && "setusercode".Equals(obj.method))
                         {
                             reqbean.usercode = obj.parm.ToString();
                         }

@@ -283,8 +283,9 @@ namespace LanreRa.Tests
             Assert.Contains(NetworkError, phone.Output.ToString());
             Assert.DoesNotContain("载入中...", phone.Screen());
 
+            // Sent from a pool thread: WebClient would post its reply to this thread's context, which the wait blocks.
             var reply = new Reply();
-            new HttpUtil(reply).HttpGet(StaticValue.cfg.url, 1);
+            ThreadPool.QueueUserWorkItem(state => new HttpUtil(reply).HttpGet(StaticValue.cfg.url, 1));
             Assert.True(reply.Done.WaitOne(TimeSpan.FromSeconds(20)), "a failed GET gave no reply");
             Assert.Null(reply.Bean);
         }

@@ -449,8 +449,8 @@ namespace LanreRa.Hcp
                         ReshcpBean reshcp = (ReshcpBean)JsonUtil.jsonToBean(resBean.bussinessData, typeof(ReshcpBean));
                         if (reshcp != null)
                         {
-                            // The parsed result is stored under "hcbean" before Page1 opens, so
-                            // that page can read it from settings.
+                            // The parsed result is stored under "hcbean", the latest live result,
+                            // before Page1 opens; Page1 shows its own route's stored list.
                             IsolatedStorageSettings.ApplicationSettings["hcbean"] = reshcp;
                             super.Dispatcher.BeginInvoke(() =>
                             {
